@@ -1,7 +1,6 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Autodesk.Revit.UI.Events;
 using REStartup;
 using System;
 using System.IO;
@@ -10,7 +9,6 @@ using System.Text;
 using System.Windows;
 using static REStartup.REComputerInfoHelper;
 using static REStartup.REObjects;
-using static REStartup.RESecurity;
 using static REStartup.RESocket;
 
 namespace REStartup

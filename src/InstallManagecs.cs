@@ -9,7 +9,6 @@ using System.Diagnostics.Eventing.Reader;
 using Microsoft.Win32;
 using static REStartup.REComputerInfoHelper;
 using static REStartup.REObjects;
-using static REStartup.RESecurity;
 using static REStartup.RESocket;
 using static REStartup.RENet;
 

@@ -42,9 +42,8 @@ namespace REStartup
                 if (isNewMessagesToUser)
                 {
                     pushButtonData.ToolTip = "*有新的消息，一个开发人员可以上传，用户可以快速使用插件的平台";
-                    // The new-message state uses one image for both small and large icons.
                     SetImage(pushButtonData, REpublicStr._MainDllImageNewMessage);
-                    SetLargeImage(pushButtonData, REpublicStr._MainDllImageNewMessage);
+                    SetLargeImage(pushButtonData, REpublicStr._MainDllLargeImageNewMessage);
                     SetToolTipImage(pushButtonData, REpublicStr._MainDllToolTipImageGifNewMessage);
                 }
                 else
