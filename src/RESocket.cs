@@ -211,6 +211,7 @@ namespace REStartup
                 //获得响应信息  
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 string strInfo = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                response.Close();
                 return strInfo;
             }
             catch
