@@ -372,6 +372,8 @@ namespace REStartup
         }
         public static string GetUrl()
         {
+            string serverUrl = Environment.GetEnvironmentVariable("RESTARTUP_SERVER_URL");
+            if (!string.IsNullOrEmpty(serverUrl)) return serverUrl;
             if (testMode)
             {
                 REts.TsNt("现在为测试调试模式");

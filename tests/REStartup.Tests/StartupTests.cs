@@ -11,17 +11,17 @@ namespace REStartup.Tests
         [Fact]
         public void Host_StartsTheAddInOfTheManifestAndRunsItsTestCommand()
         {
-            Directory.CreateDirectory(TestEnvironment.MainDir + "/2020/xml");
-            File.WriteAllText(TestEnvironment.MainDir + "/2020/xml/RibbonXml.xml", "<Ribbon><RibbonTab Name=\"XmlTab\"/></Ribbon>");
+            Directory.CreateDirectory(TestEnvironment.MainDir + "/2021/xml");
+            File.WriteAllText(TestEnvironment.MainDir + "/2021/xml/RibbonXml.xml", "<Ribbon><RibbonTab Name=\"XmlTab\"/></Ribbon>");
             string manifest = Path.Combine(TestEnvironment.BinDir, "REStartup.addin");
 
-            string output = TestEnvironment.CaptureConsole(() => Assert.Equal(0, Host.Main(new[] { manifest, "2020.1" })));
+            string output = TestEnvironment.CaptureConsole(() => Assert.Equal(0, Host.Main(new[] { manifest, "2021.1" })));
 
             Assert.Contains("OnStartup REStartup.CommandStart: Succeeded", output);
             Assert.Contains("Tab 插件宝\n  Panel 插件宝\nTab XmlTab\n", output.Replace("\r", ""));
             Assert.Contains("Command REStartup.Test: Succeeded", output);
             Assert.Contains("OnShutdown REStartup.CommandStart: Succeeded", output);
-            Assert.Equal("2020", REpublicStr._ReivtVersion);
+            Assert.Equal("2021", REpublicStr._ReivtVersion);
         }
 
         [Fact]
