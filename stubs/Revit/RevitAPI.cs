@@ -17,15 +17,13 @@ namespace Autodesk.Revit.Attributes
     [AttributeUsage(AttributeTargets.Class)]
     public class TransactionAttribute : Attribute
     {
-        public TransactionAttribute(TransactionMode mode) { Mode = mode; }
-        public TransactionMode Mode { get; }
+        public TransactionAttribute(TransactionMode mode) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class RegenerationAttribute : Attribute
     {
-        public RegenerationAttribute(RegenerationOption option) { Option = option; }
-        public RegenerationOption Option { get; }
+        public RegenerationAttribute(RegenerationOption option) { }
     }
 }
 
@@ -147,17 +145,15 @@ namespace Autodesk.Revit.UI
 
     public abstract class RibbonItemData
     {
-        protected RibbonItemData(string name, string text) { Name = name; Text = text; }
-        public string Name { get; }
-        public string Text { get; set; }
+        protected RibbonItemData(string name, string text) { Text = text; }
+        public string Text { get; }
         public string ToolTip { get; set; }
         public string LongDescription { get; set; }
         public object Image { get; set; }
         public object LargeImage { get; set; }
         public object ToolTipImage { get; set; }
-        public ContextualHelp ContextualHelp { get; private set; }
 
-        public void SetContextualHelp(ContextualHelp contextualHelp) { ContextualHelp = contextualHelp; }
+        public void SetContextualHelp(ContextualHelp contextualHelp) { }
 
         internal abstract RibbonItem CreateItem();
     }
@@ -195,13 +191,11 @@ namespace Autodesk.Revit.UI
 
         internal RibbonItem(RibbonItemData data)
         {
-            Name = data.Name;
             ItemText = data.Text;
             ToolTip = data.ToolTip;
             LongDescription = data.LongDescription;
             ToolTipImage = data.ToolTipImage;
         }
-        public string Name { get; }
         public string ItemText { get; set; }
         public string ToolTip { get; set; }
         public string LongDescription { get; set; }
@@ -247,15 +241,13 @@ namespace Autodesk.Revit.UI
 
     public class ContextualHelp
     {
-        public ContextualHelp(ContextualHelpType helpType, string helpPath) { HelpType = helpType; HelpPath = helpPath; }
-        public ContextualHelpType HelpType { get; }
-        public string HelpPath { get; }
+        public ContextualHelp(ContextualHelpType helpType, string helpPath) { }
     }
 
     [Flags]
-    public enum TaskDialogCommonButtons { None = 0, Ok = 1, Yes = 2, No = 4, Cancel = 8, Retry = 16, Close = 32 }
+    public enum TaskDialogCommonButtons { None = 0, Ok = 1, Yes = 2, No = 4, Close = 32 }
 
-    public enum TaskDialogResult { None = 0, Ok = 1, Cancel = 2, Retry = 4, Yes = 6, No = 7, Close = 8 }
+    public enum TaskDialogResult { None = 0, Ok = 1, Yes = 6, No = 7, Close = 8 }
 
     public enum TaskDialogIcon { TaskDialogIconNone, TaskDialogIconWarning }
 
