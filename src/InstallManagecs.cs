@@ -169,7 +169,7 @@ namespace REStartup
                     {
                         if (Path.GetFileNameWithoutExtension(fileList[i]) != ".lab")
                         {
-                            filePathList.Add(directoryPath + "\\" + Path.GetFileName(fileList[i]));
+                            filePathList.Add(Path.Combine(directoryPath, Path.GetFileName(fileList[i])));
                         } 
                     }
                 }
@@ -177,9 +177,9 @@ namespace REStartup
                 {
                     for (int i = 0; i < directoryList.Length; i++)
                     {
-                        Directory.GetDirectories(directoryPath + "\\" + Path.GetFileName(directoryList[i]));
-                        filePathList.Add(directoryPath + "\\" + Path.GetFileName(directoryList[i]));
-                        filePathList.AddRange(GetPathAllFiles(directoryPath + "\\" + Path.GetFileName(directoryList[i])));
+                        Directory.GetDirectories(Path.Combine(directoryPath, Path.GetFileName(directoryList[i])));
+                        filePathList.Add(Path.Combine(directoryPath, Path.GetFileName(directoryList[i])));
+                        filePathList.AddRange(GetPathAllFiles(Path.Combine(directoryPath, Path.GetFileName(directoryList[i]))));
                     }
                 }
             }
