@@ -15,10 +15,18 @@ namespace REStartup.Tests
                 writer.Write(dllText);
         }
 
-        [Fact]
-        public void UpdateProgramInstallUnzip_InstallsTheDownloadedZipAndDeletesIt()
+        /// <summary>An installed program: revitexternal/ with its dll and a file in its Image/ subfolder.</summary>
+        private static void WriteOldProgram()
         {
-            Directory.CreateDirectory(REpublicStr._RevitExternalZipDir);
+            Directory.CreateDirectory(Path.GetDirectoryName(REpublicStr._MainDllImage));
+            File.WriteAllText(REpublicStr._MainDll, "old");
+            File.WriteAllText(REpublicStr._MainDllImage, "old image");
+        }
+
+        [Fact]
+        public void UpdateProgramInstallUnzip_InstallsTheDownloadedZipOverTheOldProgramAndDeletesIt()
+        {
+            WriteOldProgram();
             File.WriteAllText(REpublicStr._RevitExternalZipDir + "old.dll", "old");
             WriteUpdateZip(REpublicStr._RevitExternalZipPath, "new");
 
@@ -26,6 +34,7 @@ namespace REStartup.Tests
 
             Assert.Equal("new", File.ReadAllText(REpublicStr._MainDll));
             Assert.False(File.Exists(REpublicStr._RevitExternalZipDir + "old.dll"));
+            Assert.False(File.Exists(REpublicStr._MainDllImage));
             Assert.False(File.Exists(REpublicStr._RevitExternalZipPath));
         }
 
@@ -39,13 +48,12 @@ namespace REStartup.Tests
         }
 
         [Fact]
-        public void UpdateProgramInstallUnzip_KeepsTheOldProgramWhileTheZipIsInUse()
+        public void UpdateProgramInstallUnzip_KeepsTheOldProgramWhileOneOfItsFilesIsInUse()
         {
-            Directory.CreateDirectory(REpublicStr._RevitExternalZipDir);
-            File.WriteAllText(REpublicStr._MainDll, "old");
+            WriteOldProgram();
             WriteUpdateZip(REpublicStr._RevitExternalZipPath, "new");
 
-            using (new FileStream(REpublicStr._RevitExternalZipPath, FileMode.Open, FileAccess.Read, FileShare.None))
+            using (new FileStream(REpublicStr._MainDllImage, FileMode.Open, FileAccess.Read, FileShare.None))
                 Assert.False(InstallManagecs.UpdateProgramInstallUnzip());
 
             Assert.Equal("old", File.ReadAllText(REpublicStr._MainDll));

@@ -28,12 +28,34 @@ namespace REStartup.Tests
         public void ClearBuffer_ClearsTheToolBufferOnlyOnDatesEndingInZero()
         {
             string buffer = TestEnvironment.MainDir + "/toolBuffer";
-            Directory.CreateDirectory(buffer);
-            File.WriteAllText(buffer + "/tool.zip", "x");
+            File.WriteAllText(REpublicStr.GetToolLocalAndOosPath(FileName.Tool_Buffer, "t7", "t7.zip", false), "x");
 
             InstallManagecs.ClearBuffer();
 
             Assert.Equal(InstallManagecs.GetDateTime() % 10 != 0, Directory.Exists(buffer));
+        }
+
+        [Fact]
+        public void ToolAndUserPaths_AreTheLocalPathWithItsFolderMadeOrTheOssKey()
+        {
+            Assert.Equal(TestEnvironment.MainDir + "/toolBuffer/t7/t7.zip", REpublicStr.GetToolLocalAndOosPath(FileName.Tool_Buffer, "t7", "down/t7.zip", false));
+            Assert.True(Directory.Exists(TestEnvironment.MainDir + "/toolBuffer/t7"));
+            Assert.Equal("tools/t7/t7_toolimage.png", REpublicStr.GetToolLocalAndOosPath(FileName.Tool_Image, "t7", "down/a.png", true));
+            Assert.Equal(TestEnvironment.MainDir + "/user/u1/u1_headimage.jpg", REpublicStr.GetUserLocalAndOosPath(FileName.User_HeadImage, "u1", "down/a.jpg", false));
+            Assert.True(Directory.Exists(TestEnvironment.MainDir + "/user/u1"));
+            Assert.Equal("user/u1/u1_authentication.png", REpublicStr.GetUserLocalAndOosPath(FileName.User_Authentication, "u1", "down/a.png", true));
+            Assert.Equal("", REpublicStr.GetToolLocalAndOosPath(FileName.User_HeadImage, "t7", "down/a.png", false));
+            Assert.Equal("", REpublicStr.GetUserLocalAndOosPath(FileName.Tool_ZIP, "u1", "down/a.zip", true));
+        }
+
+        [Fact]
+        public void ReadTxt_GivesTheFilesUtf8TextOrEmptyForAMissingPath()
+        {
+            string txt = TestEnvironment.MainDir + "/read.txt";
+            File.WriteAllText(txt, "插件宝 1\n");
+
+            Assert.Equal("插件宝 1\n", CommandStart.ReadTxt(txt));
+            Assert.Equal("", CommandStart.ReadTxt(TestEnvironment.MainDir + "/missing.txt"));
         }
     }
 }
