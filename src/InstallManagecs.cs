@@ -289,12 +289,13 @@ namespace REStartup
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(JsonLocalPath));
                 }
+                string josnStr = REjson.GetStrByJsonStream(AliOOS.GetOssFileStream(OSSJsonOssPath));
+                if (josnStr == string.Empty) return;
                 if (File.Exists(JsonLocalPath))
                 {
                     if (RENet.IsFileInUse(JsonLocalPath)) return;
                     File.Delete(JsonLocalPath);
                 }
-                string josnStr = REjson.GetStrByJsonStream(AliOOS.GetOssFileStream(OSSJsonOssPath));
                 string josnStrAES = RESocket.EncryptStrByAES(josnStr);
                 if (josnStrAES != null && (josnStrAES != string.Empty) && josnStrAES != "")
                 { 

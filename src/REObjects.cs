@@ -69,7 +69,7 @@ namespace REStartup
             catch(Exception e)
             {
                 REts.TsNt(e);
-                return new REOOSBucket();
+                return null;
             }
            
         }

@@ -1,7 +1,9 @@
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Reflection;
 using Autodesk.Revit.UI;
 using Xunit;
 
@@ -13,7 +15,7 @@ namespace REStartup.Tests
         public ServerTests() { TestEnvironment.Reset(); }
 
         [Fact]
-        public void GetAllOOSJsonWriterToLocalPath_CachesEachObjectEncrypted()
+        public void GetAllOOSJsonWriterToLocalPath_CachesEachObjectEncryptedAndKeepsTheCacheOfAMissingOne()
         {
             string[] keys = { "toolsjson/toolsjson.json", "toolsjson/toolstestjson.json", "toolsjson/toolscolljson.json",
                 "toolsjson/toolsscorejson.json", "toolsjson/toolsreviewsjson.json", "toolsjson/toolsmajorclassjson.json",
@@ -21,14 +23,38 @@ namespace REStartup.Tests
             foreach (string key in keys) File.WriteAllText(TestEnvironment.BucketObject(key), "[{\"key\":\"" + key + "\",\"名\":1}]");
             Directory.CreateDirectory(TestEnvironment.MainDir + "/data/json");
             File.WriteAllText(REpublicStr._ToolsOSSJsonLocalPath, "stale");
+            string banner = File.ReadAllText(TestEnvironment.BucketObject(keys[6]));
+            File.Delete(TestEnvironment.BucketObject(keys[6]));
+            File.WriteAllText(REpublicStr._HomePageBannerClassOSSJsonLocalPath, "kept");
 
             InstallManagecs.GetAllOOSJsonWriterToLocalPath();
 
-            foreach (string key in keys)
+            File.WriteAllText(TestEnvironment.BucketObject(keys[6]), banner);
+            foreach (string key in keys.Take(6))
             {
                 string cached = File.ReadAllText(TestEnvironment.MainDir + "/data/json/" + Path.GetFileName(key)).Trim();
                 Assert.Equal(File.ReadAllText(TestEnvironment.BucketObject(key)), RESocket.DecryptStrByAES(cached));
             }
+            Assert.Equal("kept", File.ReadAllText(REpublicStr._HomePageBannerClassOSSJsonLocalPath));
+        }
+
+        [Fact]
+        public void OosBucket_IsFetchedAgainAfterAnAnswerThatLacksAKey()
+        {
+            string bucket = Path.Combine(TestEnvironment.ServerData, "bucket.json");
+            string info = File.ReadAllText(bucket);
+            // As at a start of its own: no bucket info kept yet.
+            typeof(REObjects).GetField("REOosBucket", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            File.WriteAllText(bucket, "{\"endpoint\": \"\", \"bucketName\": \"rebucket\"}");
+            try
+            {
+                Assert.Null(REObjects._REOosBucket);
+            }
+            finally
+            {
+                File.WriteAllText(bucket, info);
+            }
+            Assert.Equal("local-access-key-id", REObjects._REOosBucket.accessKeyId);
         }
 
         [Fact]
