@@ -22,6 +22,7 @@ namespace REStartup
             var dstBmp = GetThumbnail(bitmap, outLength, outWide);
             SetFilePath(outPicturePath);
             dstBmp.Save(outPicturePath);
+            dstBmp.Dispose();
         }
         /// <summary>
         /// 获取缩略图
@@ -100,10 +101,10 @@ namespace REStartup
         public static bool CompareFile(string path, string path1)
         {
             HashAlgorithm hashAlgorithm = HashAlgorithm.Create();
-            System.IO.FileStream fileStream = new System.IO.FileStream(path, FileMode.Open);
+            System.IO.FileStream fileStream = new System.IO.FileStream(path, FileMode.Open, FileAccess.Read);
             byte[] byteArray = hashAlgorithm.ComputeHash(fileStream);
             fileStream.Close();
-            System.IO.FileStream fileStream1 = new System.IO.FileStream(path1, FileMode.Open);
+            System.IO.FileStream fileStream1 = new System.IO.FileStream(path1, FileMode.Open, FileAccess.Read);
             byte[] byteArray1 = hashAlgorithm.ComputeHash(fileStream1);
             fileStream1.Close();
             string str = System.BitConverter.ToString(byteArray);
@@ -172,7 +173,7 @@ namespace REStartup
                 {
                     for (int i = 0; i < paths2.Length; i++)
                     {
-                        if (Path.GetFileNameWithoutExtension(paths2[i]) != ".lab")
+                        if (Path.GetFileName(paths2[i]) != ".lab")
                         {
                             paths.Add(directoryPath + "\\" + Path.GetFileName(paths2[i]));
                         }
@@ -190,7 +191,7 @@ namespace REStartup
             }
             catch
             {
-                return null;
+                return paths;
             }
             return paths;
         }
@@ -409,7 +410,7 @@ namespace REStartup
             }
             catch
             {
-                return null;
+                return paths;
             }
             return paths;
         }
@@ -465,7 +466,7 @@ namespace REStartup
                     for (int i = 0; i < paths1.Length; i++)
                     {
                         Directory.GetDirectories(sourcePath + "\\" + Path.GetFileName(paths1[i]));
-                        CopyOldLabFilesToNewLab(sourcePath + "\\" + Path.GetFileName(paths1[i]), savePath + "\\" + Path.GetFileName(paths1[i]));
+                        if (!CopyOldLabFilesToNewLab(sourcePath + "\\" + Path.GetFileName(paths1[i]), savePath + "\\" + Path.GetFileName(paths1[i]))) return false;
                     }
                 }
             }
@@ -813,7 +814,7 @@ namespace REStartup
         public static string GetFileHash(string path)
         {
             HashAlgorithm hashAlgorithm = HashAlgorithm.Create();
-            FileStream fileStream = new System.IO.FileStream(path, FileMode.Open);
+            FileStream fileStream = new System.IO.FileStream(path, FileMode.Open, FileAccess.Read);
             byte[] byteArray = hashAlgorithm.ComputeHash(fileStream);
             fileStream.Close();
             string hashID = BitConverter.ToString(byteArray);
