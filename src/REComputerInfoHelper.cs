@@ -100,11 +100,11 @@ namespace REStartup
         {
             string info = string.Empty;
             string path = "Select * from " + typePath;
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher(path);
-            ManagementObjectCollection collection = searcher.Get();
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(path))
+            using (ManagementObjectCollection collection = searcher.Get())
             foreach (ManagementBaseObject obj in collection)
             {
-                info = obj[key].ToString().Trim();
+                using (obj) info = Convert.ToString(obj[key]).Trim();
                 break;
             }
             return info;
@@ -151,7 +151,7 @@ namespace REStartup
                 {
                     using (mo)
                     {
-                        result = mo["UUID"].ToString();
+                        result = Convert.ToString(mo["UUID"]);
                     }
                 }
             }
@@ -178,9 +178,10 @@ namespace REStartup
         private static string GetDiskId()
         {
             string diskId = string.Empty;
-            ManagementClass mc = new ManagementClass("Win32_PhysicalMedia");
-            ManagementObjectCollection moc = mc.GetInstances();
+            using (ManagementClass mc = new ManagementClass("Win32_PhysicalMedia"))
+            using (ManagementObjectCollection moc = mc.GetInstances())
             foreach (ManagementObject mo in moc)
+            using (mo)
             {
                 if (mo.ToString().Contains("\\PHYSICALDRIVE0"))
                 {
@@ -229,7 +230,7 @@ namespace REStartup
                     }
 
                     string regPath = "SYSTEM\\CurrentControlSet\\Control\\Network\\{4D36E972-E325-11CE-BFC1-08002BE10318}\\" + ni.Id + "\\Connection";
-                    RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(regPath, false);
+                    using (RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(regPath, false))
                     if (rk != null)
                     {
                         string pnpInstanceID = rk.GetValue("PnpInstanceID", "").ToString();

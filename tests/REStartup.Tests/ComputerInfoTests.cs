@@ -16,7 +16,7 @@ namespace REStartup.Tests
         }
 
         [Fact]
-        public void DiskId_IsTheSerialOfPhysicalDrive0()
+        public void DiskIdIsTheSerialOfPhysicalDrive0_AndCPUInfoIsEmptyForAProcessorWithoutId()
         {
             string wmi = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
             File.WriteAllText(wmi, @"Win32_PhysicalMedia
@@ -29,14 +29,18 @@ Tag=\\.\PHYSICALDRIVE0
 SerialNumber=  S0 
 Win32_PhysicalMedia
 Tag=\\.\PHYSICALDRIVE2
-SerialNumber=S2");
+SerialNumber=S2
+Win32_Processor
+DeviceID=CPU0");
             Environment.SetEnvironmentVariable("RESTARTUP_WMI_FILE", wmi);
-            // A domain of its own, so that REComputerInfoHelper has not kept a DiskId yet.
+            // A domain of its own, so that REComputerInfoHelper has not kept a DiskId or CPUInfo yet.
             AppDomain domain = AppDomain.CreateDomain("wmi", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
                 domain.DoCallBack(() => AppDomain.CurrentDomain.SetData("DiskId", REComputerInfoHelper.DiskId));
+                domain.DoCallBack(() => AppDomain.CurrentDomain.SetData("CPUInfo", REComputerInfoHelper.CPUInfo));
                 Assert.Equal("S0", domain.GetData("DiskId"));
+                Assert.Equal("", domain.GetData("CPUInfo"));
             }
             finally
             {
