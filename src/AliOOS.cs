@@ -31,14 +31,16 @@ namespace REStartup
                 using (var requestStream = obj.Content)
                 {
                     byte[] buf = new byte[1024];
-                    var fs = File.Open(downloadFilename, FileMode.Create);
-                    var len = 0;
-                    while ((len = requestStream.Read(buf, 0, 1024)) != 0)
+                    using (var fs = File.Open(downloadFilename, FileMode.Create))
                     {
-                        fs.Write(buf, 0, len);
+                        var len = 0;
+                        while ((len = requestStream.Read(buf, 0, 1024)) != 0)
+                        {
+                            fs.Write(buf, 0, len);
+                        }
+                        fs.Close();
+                        fs.Dispose();
                     }
-                    fs.Close();
-                    fs.Dispose();
                 }
                 return true;
             }

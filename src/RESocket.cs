@@ -209,10 +209,12 @@ namespace REStartup
 
 
                 //获得响应信息  
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                string strInfo = new StreamReader(response.GetResponseStream()).ReadToEnd();
-                response.Close();
-                return strInfo;
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                {
+                    string strInfo = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                    response.Close();
+                    return strInfo;
+                }
             }
             catch
             {
@@ -258,7 +260,7 @@ namespace REStartup
             bool isEncryptAESKey = false;
             foreach (var item in postStr)
             {
-                if (item == '=')
+                if (item == '=' && !isEncryptAESKey)
                 {
                     isEncryptAESKey = true;
                 }
@@ -308,11 +310,13 @@ namespace REStartup
             System.Net.WebRequest webRequest;
             webRequest = System.Net.WebRequest.Create(url);
             System.Net.WebResponse webResponse;
-            webResponse = webRequest.GetResponse();
-            System.IO.StreamReader sr = new System.IO.StreamReader(webResponse.GetResponseStream(), Encoding.GetEncoding("gb2312"));
-            string testValue = sr.ReadToEnd().ToString();
-            sr.Close();
-            return GetSocKetResultByWebInof(testValue);
+            using (webResponse = webRequest.GetResponse())
+            {
+                System.IO.StreamReader sr = new System.IO.StreamReader(webResponse.GetResponseStream(), Encoding.GetEncoding("gb2312"));
+                string testValue = sr.ReadToEnd().ToString();
+                sr.Close();
+                return GetSocKetResultByWebInof(testValue);
+            }
         }
         /// <summary>
         /// 输入原始信息输出SocketResult格式

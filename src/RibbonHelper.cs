@@ -178,8 +178,6 @@ namespace REStartup
             SetLargeImage(pushButtonData, GetChildNodeValue(xButton, "LargeImage"));
             SetImage(pushButtonData, GetChildNodeValue(xButton, "Image"));
             SetToolTipImage(pushButtonData, GetChildNodeValue(xButton, "ToolTipImage"));
-            // HelperUrl is only used when it names an existing local file, despite being
-            // registered as a Url help type.
             SetContextualHelp(pushButtonData, GetChildNodeValue(xButton, "HelperUrl"));
 
             return pushButtonData;
@@ -206,9 +204,8 @@ namespace REStartup
             // ToolTipImage is resolved here relative to _ImagesPath, while the Set*Image helpers
             // check the raw XML value as a path.
             string path = REpublicStr._ImagesPath + GetChildNodeValue(XmlItem, "ToolTipImage");
-            // Every "jpg" in the whole path is replaced, not just the extension, e.g.
-            // "a/jpg/b.jpg" becomes "a/swf/b.swf".
-            path = path.Replace("jpg", "swf");
+            // "jpg" is replaced in the file name only, e.g. "a/jpg/b.jpg" becomes "a/jpg/b.swf".
+            path = Path.Combine(Path.GetDirectoryName(path), Path.GetFileName(path).Replace("jpg", "swf"));
             if (System.IO.File.Exists(path))
             {
                 rt.ExpandedVideo = new Uri(path);
@@ -303,9 +300,8 @@ namespace REStartup
         /// <summary> 设置按钮的上下文帮助（网址）。 </summary>
         private static void SetContextualHelp(PushButtonData data, string path)
         {
-            // File.Exists returns false for null or empty paths, so absent XML values just leave
-            // the property unset.
-            if (System.IO.File.Exists(path))
+            // Absent XML values leave the property unset.
+            if (!string.IsNullOrEmpty(path))
                 data.SetContextualHelp(new ContextualHelp(ContextualHelpType.Url, path));
         }
         private static void SetToolTipImage(PushButtonData data, string path)
