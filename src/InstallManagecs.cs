@@ -38,12 +38,12 @@ namespace REStartup
                     if (Directory.Exists(REpublicStr._RevitExternalZipDir))
                     {
                         List<string> fileList = GetPathAllFiles(REpublicStr._RevitExternalZipDir);
-                        foreach (string path123111 in fileList)
+                        foreach (string filePath in fileList)
                         {
                             try
                             {
-                                if (File.Exists(path123111))
-                                    if (IsFileInUse(path123111))
+                                if (File.Exists(filePath))
+                                    if (IsFileInUse(filePath))
                                     {
                                         return false;
                                     }
@@ -229,12 +229,12 @@ namespace REStartup
                 bool IsClear = true;
                 //之前生成的文件夹如果有文件已经被打开那么就不清理了
                 List<string> fileList = GetPathAllFiles(path);
-                foreach (string path123111 in fileList)
+                foreach (string filePath in fileList)
                 {
                     try
                     {
-                        if (File.Exists(path123111))
-                            if (IsFileInUse(path123111))
+                        if (File.Exists(filePath))
+                            if (IsFileInUse(filePath))
                             {
                                 IsClear = false;
                                 break;
@@ -289,17 +289,17 @@ namespace REStartup
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(JsonLocalPath));
                 }
-                string josnStr = REjson.GetStrByJsonStream(AliOOS.GetOssFileStream(OSSJsonOssPath));
-                if (josnStr == string.Empty) return;
+                string jsonStr = REjson.GetStrByJsonStream(AliOOS.GetOssFileStream(OSSJsonOssPath));
+                if (jsonStr == string.Empty) return;
                 if (File.Exists(JsonLocalPath))
                 {
                     if (RENet.IsFileInUse(JsonLocalPath)) return;
                     File.Delete(JsonLocalPath);
                 }
-                string josnStrAES = RESocket.EncryptStrByAES(josnStr);
-                if (josnStrAES != null && (josnStrAES != string.Empty) && josnStrAES != "")
+                string jsonStrAES = RESocket.EncryptStrByAES(jsonStr);
+                if (jsonStrAES != null && (jsonStrAES != string.Empty) && jsonStrAES != "")
                 { 
-                    RENet.WriteToTxt(JsonLocalPath, josnStrAES);
+                    RENet.WriteToTxt(JsonLocalPath, jsonStrAES);
                 }
 
             }

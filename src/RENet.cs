@@ -167,25 +167,25 @@ namespace REStartup
             List<string> paths = new List<string>();
             try
             {
-                var paths1 = Directory.GetDirectories(directoryPath);
-                var paths2 = Directory.GetFiles(directoryPath);
-                if (paths2.Length != 0)
+                var directoryList = Directory.GetDirectories(directoryPath);
+                var fileList = Directory.GetFiles(directoryPath);
+                if (fileList.Length != 0)
                 {
-                    for (int i = 0; i < paths2.Length; i++)
+                    for (int i = 0; i < fileList.Length; i++)
                     {
-                        if (Path.GetFileName(paths2[i]) != ".lab")
+                        if (Path.GetFileName(fileList[i]) != ".lab")
                         {
-                            paths.Add(directoryPath + "\\" + Path.GetFileName(paths2[i]));
+                            paths.Add(directoryPath + "\\" + Path.GetFileName(fileList[i]));
                         }
                     }
                 }
-                if (paths1.Length != 0)
+                if (directoryList.Length != 0)
                 {
-                    for (int i = 0; i < paths1.Length; i++)
+                    for (int i = 0; i < directoryList.Length; i++)
                     {
-                        Directory.GetDirectories(directoryPath + "\\" + Path.GetFileName(paths1[i]));
-                        paths.Add(directoryPath + "\\" + Path.GetFileName(paths1[i]));
-                        paths.AddRange(GetPathAllFiles(directoryPath + "\\" + Path.GetFileName(paths1[i])));
+                        Directory.GetDirectories(directoryPath + "\\" + Path.GetFileName(directoryList[i]));
+                        paths.Add(directoryPath + "\\" + Path.GetFileName(directoryList[i]));
+                        paths.AddRange(GetPathAllFiles(directoryPath + "\\" + Path.GetFileName(directoryList[i])));
                     }
                 }
             }
@@ -397,14 +397,14 @@ namespace REStartup
             List<string> paths = new List<string>();
             try
             {
-                var paths1 = Directory.GetDirectories(directoryPath);
-                if (paths1.Length != 0)
+                var directoryList = Directory.GetDirectories(directoryPath);
+                if (directoryList.Length != 0)
                 {
-                    for (int i = 0; i < paths1.Length; i++)
+                    for (int i = 0; i < directoryList.Length; i++)
                     {
-                        Directory.GetDirectories(directoryPath + "\\" + Path.GetFileName(paths1[i]));
-                        paths.Add(directoryPath + "\\" + Path.GetFileName(paths1[i]));
-                        paths.AddRange(GetPathAllDirectorys(directoryPath + "\\" + Path.GetFileName(paths1[i])));
+                        Directory.GetDirectories(directoryPath + "\\" + Path.GetFileName(directoryList[i]));
+                        paths.Add(directoryPath + "\\" + Path.GetFileName(directoryList[i]));
+                        paths.AddRange(GetPathAllDirectorys(directoryPath + "\\" + Path.GetFileName(directoryList[i])));
                     }
                 }
             }
@@ -449,24 +449,24 @@ namespace REStartup
             }
             try
             {
-                var paths1 = Directory.GetDirectories(sourcePath);
-                var paths2 = Directory.GetFiles(sourcePath);
-                if (paths2.Length != 0)
+                var directoryList = Directory.GetDirectories(sourcePath);
+                var fileList = Directory.GetFiles(sourcePath);
+                if (fileList.Length != 0)
                 {
-                    for (int i = 0; i < paths2.Length; i++)
+                    for (int i = 0; i < fileList.Length; i++)
                     {
-                        if (Path.GetFileName(paths2[i]) != ".lab")
+                        if (Path.GetFileName(fileList[i]) != ".lab")
                         {
-                            File.Copy(sourcePath + "\\" + Path.GetFileName(paths2[i]), savePath + "\\" + Path.GetFileName(paths2[i]), true);
+                            File.Copy(sourcePath + "\\" + Path.GetFileName(fileList[i]), savePath + "\\" + Path.GetFileName(fileList[i]), true);
                         }
                     }
                 }
-                if (paths1.Length != 0)
+                if (directoryList.Length != 0)
                 {
-                    for (int i = 0; i < paths1.Length; i++)
+                    for (int i = 0; i < directoryList.Length; i++)
                     {
-                        Directory.GetDirectories(sourcePath + "\\" + Path.GetFileName(paths1[i]));
-                        if (!CopyOldLabFilesToNewLab(sourcePath + "\\" + Path.GetFileName(paths1[i]), savePath + "\\" + Path.GetFileName(paths1[i]))) return false;
+                        Directory.GetDirectories(sourcePath + "\\" + Path.GetFileName(directoryList[i]));
+                        if (!CopyOldLabFilesToNewLab(sourcePath + "\\" + Path.GetFileName(directoryList[i]), savePath + "\\" + Path.GetFileName(directoryList[i]))) return false;
                     }
                 }
             }
@@ -715,13 +715,13 @@ namespace REStartup
         /// <summary>
         /// 按行读取文本到列表，文件不存在返回null
         /// </summary>
-        /// <param name="tstPath"></param>
+        /// <param name="txtPath"></param>
         /// <returns></returns>
-        public static List<string> TxtToListUTF8(string tstPath)
+        public static List<string> TxtToListUTF8(string txtPath)
         {
-            if (File.Exists(tstPath))
+            if (File.Exists(txtPath))
             {
-                StreamReader sr = new StreamReader(tstPath, Encoding.GetEncoding("UTF-8"));
+                StreamReader sr = new StreamReader(txtPath, Encoding.GetEncoding("UTF-8"));
                 string line;
                 List<string> strs = new List<string>();
                 while ((line = sr.ReadLine()) != null)
@@ -790,11 +790,11 @@ namespace REStartup
         /// 设置窗体属于当前打开的软件
         /// </summary>
         /// <param name="window"></param>
-        public static void SetWindowOwerToCurrentProcess(System.Windows.Window window)
+        public static void SetWindowOwnerToCurrentProcess(System.Windows.Window window)
         {
-            IntPtr currentMainWindowHanlder = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
+            IntPtr currentMainWindowHandle = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
             var helper = new System.Windows.Interop.WindowInteropHelper(window);
-            helper.Owner = currentMainWindowHanlder;
+            helper.Owner = currentMainWindowHandle;
         }
         /// <summary>
         /// 获取文件大小MB

@@ -136,9 +136,9 @@ namespace REStartup
                     var provider = new System.Security.Cryptography.RSACryptoServiceProvider();
                     provider.FromXmlString(privateKey);
                     var toDecryptArray = Convert.FromBase64String(decryptString);
-                    var descryptedBytes = provider.Decrypt(toDecryptArray, false);
-                    string descryptedString = new UnicodeEncoding().GetString(descryptedBytes);
-                    return descryptedString;
+                    var decryptedBytes = provider.Decrypt(toDecryptArray, false);
+                    string decryptedString = new UnicodeEncoding().GetString(decryptedBytes);
+                    return decryptedString;
                 }
                 /// <summary>
                 /// 使用RSA公钥对字符串加密并保存至文本
@@ -226,21 +226,21 @@ namespace REStartup
             try
             {
                 int timeout = 2000;
-                string intstr;
-                intstr= GetHttpPostStrInfoOnePost(Url, postStrs, timeout);
+                string strInfo;
+                strInfo= GetHttpPostStrInfoOnePost(Url, postStrs, timeout);
                 for (int i = 0; i < 10; i++)
                 {
-                    if (intstr== REpublicStr.servererror)
+                    if (strInfo== REpublicStr.servererror)
                     {
                         timeout = timeout + 1000;
-                        intstr= GetHttpPostStrInfoOnePost(Url, postStrs, timeout);
+                        strInfo= GetHttpPostStrInfoOnePost(Url, postStrs, timeout);
                     }
                     else
                     {
                         break;
                     }
                 }
-                return intstr;
+                return strInfo;
 
             }
             catch
@@ -255,29 +255,29 @@ namespace REStartup
         /// <returns></returns>
         public static string REEAndD_EncryptByAES(string postStr)
         {
-            string AESKey = "";
-            string MCPostStr = "";
-            bool isEncryptAESKey = false;
+            string postKey = "";
+            string postValue = "";
+            bool isPostValue = false;
             foreach (var item in postStr)
             {
-                if (item == '=' && !isEncryptAESKey)
+                if (item == '=' && !isPostValue)
                 {
-                    isEncryptAESKey = true;
+                    isPostValue = true;
                 }
                 else
                 {
-                    if (!isEncryptAESKey)
+                    if (!isPostValue)
                     {
-                        AESKey = AESKey + item.ToString();
+                        postKey = postKey + item.ToString();
                     }
-                    if (isEncryptAESKey)
+                    if (isPostValue)
                     {
-                        MCPostStr = MCPostStr + item.ToString();
+                        postValue = postValue + item.ToString();
                     }
                 }
             }
-            var MCEncryptPostStr = RESocket.MCEAndD.AES.EncryptByAES(MCPostStr);
-            var REEndStr = AESKey + "=" + MCEncryptPostStr;
+            var encryptedPostValue = RESocket.MCEAndD.AES.EncryptByAES(postValue);
+            var REEndStr = postKey + "=" + encryptedPostValue;
             return REEndStr;
         }
         /// <summary>
@@ -340,16 +340,16 @@ namespace REStartup
         /// 测试服务器推送信息
         /// </summary>
         /// <param name="macid"></param>
-        /// <param name="reivtversion"></param>
+        /// <param name="revitVersion"></param>
         /// <returns></returns>
-        public static SocketResult GetPromptUsersForNewMessages(string macid, string reivtversion)
+        public static SocketResult GetPromptUsersForNewMessages(string macid, string revitVersion)
         {
             string url = ipUsl + "/re/exrepromptusersfornewmessages";
-            List<string> pagrString = new List<string>();
-            pagrString.Add("macid=" + macid);
-            pagrString.Add("reivtversion=" + reivtversion);
+            List<string> postStrs = new List<string>();
+            postStrs.Add("macid=" + macid);
+            postStrs.Add("reivtversion=" + revitVersion);
             SocketResult socketResult;
-            socketResult = GetSocKetResultByWebInof(GetHttpPostStrInfo(url, pagrString));
+            socketResult = GetSocKetResultByWebInof(GetHttpPostStrInfo(url, postStrs));
             return socketResult;
         }
         /// <summary>
@@ -399,9 +399,9 @@ namespace REStartup
             try
             {
                 string url = RESocket.ipUsl + "/re/exregetoosbucketinfo";
-                List<string> pagrString = new List<string>();
-                pagrString.Add("macid=" + macid);
-                var value = RESocket.GetHttpPostStrInfo(url, pagrString);
+                List<string> postStrs = new List<string>();
+                postStrs.Add("macid=" + macid);
+                var value = RESocket.GetHttpPostStrInfo(url, postStrs);
                 return value;
             }
             catch (Exception ex)

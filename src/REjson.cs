@@ -14,21 +14,21 @@ namespace REStartup
         /// <summary>
         /// 返回Json数组
         /// </summary>
-        /// <param name="josnArr"></param>
+        /// <param name="jsonArr"></param>
         /// <returns></returns>
-        public static JArray GetJsonArr(string josnArr)
+        public static JArray GetJsonArr(string jsonArr)
         {
             try
             {
                 try
                 {
-                    JArray jarr = (JArray)JsonConvert.DeserializeObject(josnArr);
+                    JArray jarr = (JArray)JsonConvert.DeserializeObject(jsonArr);
                     return jarr;
                 }
                 catch
                 {
-                    josnArr = "null";
-                    JArray jarrnew = (JArray)JsonConvert.DeserializeObject(josnArr);
+                    jsonArr = "null";
+                    JArray jarrnew = (JArray)JsonConvert.DeserializeObject(jsonArr);
                     return jarrnew;
                 }
             }
@@ -41,21 +41,21 @@ namespace REStartup
         /// <summary>
         /// 返回Json对象
         /// </summary>
-        /// <param name="josnObject"></param>
+        /// <param name="jsonObject"></param>
         /// <returns></returns>
-        public static JObject GetJsonObject(string josnObject)
+        public static JObject GetJsonObject(string jsonObject)
         {
             try
             {
                 try
                 {
-                    JObject jobj = (JObject)JsonConvert.DeserializeObject(josnObject);
+                    JObject jobj = (JObject)JsonConvert.DeserializeObject(jsonObject);
                     return jobj;
                 }
                 catch
                 {
-                    josnObject = "null";
-                    JObject jsnew = (JObject)JsonConvert.DeserializeObject(josnObject);
+                    jsonObject = "null";
+                    JObject jsnew = (JObject)JsonConvert.DeserializeObject(jsonObject);
                     return jsnew;
                 }
             }

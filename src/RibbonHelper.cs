@@ -276,10 +276,10 @@ namespace REStartup
         {
             string name = GetAttributeValue(xButtonDatas, "Name");
             string text = GetAttributeValue(xButtonDatas, "Text");
-            SplitButtonData pullDownButtonData = new SplitButtonData(name, text);
+            SplitButtonData splitButtonData = new SplitButtonData(name, text);
             // SplitButton derives from PulldownButton, which lets it share AddPushButtonDatas.
-            SplitButton pulldownButton = ribbonPanel.AddItem(pullDownButtonData) as SplitButton;
-            AddPushButtonDatas(pulldownButton, xButtonDatas);
+            SplitButton splitButton = ribbonPanel.AddItem(splitButtonData) as SplitButton;
+            AddPushButtonDatas(splitButton, xButtonDatas);
         }
         /// <summary>
         /// 创建下拉切换按钮新建多个实例
@@ -288,12 +288,12 @@ namespace REStartup
         /// <param name="xButtonDatas"></param>
         private static void AddPushButtonDatas(PulldownButton pulldownButton, XElement xButtonDatas)
         {
-            var xButtnDataList = xButtonDatas.Elements();
+            var xButtonDataList = xButtonDatas.Elements();
             // Every direct child is read as a push button, so the pulldown's own children must all
             // be button elements.
-            foreach (var xButtnData in xButtnDataList)
+            foreach (var xButtonData in xButtonDataList)
             {
-                pulldownButton.AddPushButton(GetPushButtonData(xButtnData));
+                pulldownButton.AddPushButton(GetPushButtonData(xButtonData));
             }
         }
         #region 设置图片 按钮按钮提示
