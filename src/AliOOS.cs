@@ -58,8 +58,7 @@ namespace REStartup
             try
             {
                 if (FileExistsBool(objectName) == false) return null;
-                var meta = _Client.GetObjectMetadata(_REOosBucket.bucketName, objectName);
-                var mdefers = meta.ETag;
+                _Client.GetObjectMetadata(_REOosBucket.bucketName, objectName);
                 var req = new GeneratePresignedUriRequest(_REOosBucket.bucketName, objectName, SignHttpMethod.Get);
                 var uri = _Client.GeneratePresignedUri(req);
                 return uri.ToString();
@@ -92,8 +91,7 @@ namespace REStartup
             {
                 Stream stream= GetOssFileStream(objectName);
                 if (stream == null) return null;
-                System.Drawing.Bitmap Image = new System.Drawing.Bitmap(stream);
-                return Image;
+                return new System.Drawing.Bitmap(stream);
             }
             catch(Exception e)
             {
@@ -107,8 +105,7 @@ namespace REStartup
         {
             if (GetObject(objectName, downloadFilename))
             {
-                System.Drawing.Image image = System.Drawing.Image.FromFile(downloadFilename);
-                return image;
+                return System.Drawing.Image.FromFile(downloadFilename);
             }
             else
             {
@@ -120,8 +117,7 @@ namespace REStartup
         {
             try
             {
-               bool reulst = _Client.DoesObjectExist(_REOosBucket.bucketName, objectName);
-                return reulst;
+                return _Client.DoesObjectExist(_REOosBucket.bucketName, objectName);
             }
             catch
             {

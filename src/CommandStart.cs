@@ -111,8 +111,7 @@ namespace REStartup
             {
                 readResult = System.IO.File.ReadAllText(txtPath);
                 byte[] bytes = System.Text.Encoding.UTF8.GetBytes(readResult);
-                string str = System.Text.Encoding.UTF8.GetString(bytes);
-                readResult = str;
+                readResult = System.Text.Encoding.UTF8.GetString(bytes);
             }
             return readResult;
         }

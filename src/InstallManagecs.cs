@@ -262,10 +262,7 @@ namespace REStartup
         {
             try
             {
-
-                DateTime UsingTimeNode;
-                UsingTimeNode = DateTime.Now;
-                return Convert.ToInt64(UsingTimeNode.ToString("yyyyMMdd"));
+                return Convert.ToInt64(DateTime.Now.ToString("yyyyMMdd"));
             }
             catch(Exception e)
             {
@@ -297,7 +294,7 @@ namespace REStartup
                     File.Delete(JsonLocalPath);
                 }
                 string jsonStrAES = RESocket.EncryptStrByAES(jsonStr);
-                if (jsonStrAES != null && (jsonStrAES != string.Empty) && jsonStrAES != "")
+                if (!string.IsNullOrEmpty(jsonStrAES))
                 { 
                     RENet.WriteToTxt(JsonLocalPath, jsonStrAES);
                 }

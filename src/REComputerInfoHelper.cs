@@ -76,23 +76,17 @@ namespace REStartup
         //cpu序列号
         private static string GetCPUInfo()
         {
-            string cpuInfo = string.Empty;
-            cpuInfo = GetHardWareInfo("Win32_Processor", "ProcessorId");
-            return cpuInfo;
+            return GetHardWareInfo("Win32_Processor", "ProcessorId");
         }
         //BIOS序列号
         private static string GetBIOSInfo()
         {
-            string biosInfo = string.Empty;
-            biosInfo = GetHardWareInfo("Win32_BIOS", "SerialNumber");
-            return biosInfo;
+            return GetHardWareInfo("Win32_BIOS", "SerialNumber");
         }
         //基板序列号
         private static string GetBaseBoardInfo()
         {
-            string biosInfo = string.Empty;
-            biosInfo = GetHardWareInfo("Win32_BaseBoard", "SerialNumber");
-            return biosInfo;
+            return GetHardWareInfo("Win32_BaseBoard", "SerialNumber");
         }
 
         //根据类型和键值返回值

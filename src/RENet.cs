@@ -329,8 +329,7 @@ namespace REStartup
             {
                 dayStr = System.DateTime.Now.Day.ToString();
             }
-            var timeStr = yearStr + monthStr + dayStr;
-            return timeStr;
+            return yearStr + monthStr + dayStr;
         }
         /// <summary>
         /// 获取年月日时分秒字符串
@@ -384,8 +383,7 @@ namespace REStartup
             {
                 secondStr = System.DateTime.Now.Second.ToString();
             }
-            var timeStr = yearStr + monthStr + dayStr + hourStr + minuteStr + secondStr;
-            return timeStr;
+            return yearStr + monthStr + dayStr + hourStr + minuteStr + secondStr;
 
         }
         /// <summary>
@@ -482,8 +480,7 @@ namespace REStartup
             folderBrowserDialog.Description = "请选择文件路径";
             if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
             {
-                string foldPath = folderBrowserDialog.SelectedPath;
-                return foldPath;
+                return folderBrowserDialog.SelectedPath;
             }
             else
             {
@@ -581,13 +578,11 @@ namespace REStartup
         /// </summary>
         public static double GetSystemTime()
         {
-            System.DateTime timeNow = new System.DateTime();
-            timeNow = System.DateTime.Now;
+            System.DateTime timeNow = System.DateTime.Now;
             int year = timeNow.Year;
             int month = timeNow.Month;
             int day = timeNow.Day;
-            double time = year * 10000 + month * 100 + day;
-            return time;
+            return year * 10000 + month * 100 + day;
         }
         /// <summary>
         /// 字符串列表搜索指定字符串
@@ -656,10 +651,8 @@ namespace REStartup
         /// <returns></returns>
         public static string GetTimeStamp()
         {
-            long timeStamp;
-            System.DateTime ts = DateTime.Now;
-            ts = ts.ToUniversalTime();
-            timeStamp = (ts.Ticks - 621355968000000000) / 10000;
+            System.DateTime ts = DateTime.Now.ToUniversalTime();
+            long timeStamp = (ts.Ticks - 621355968000000000) / 10000;
             return timeStamp.ToString();
         }
         /// <summary>
@@ -707,7 +700,7 @@ namespace REStartup
             string line;
             while ((line = sr.ReadLine()) != null)
             {
-                indexStr = indexStr + line.ToString();
+                indexStr = indexStr + line;
             }
             sr.Close();
             return indexStr;
@@ -726,7 +719,7 @@ namespace REStartup
                 List<string> strs = new List<string>();
                 while ((line = sr.ReadLine()) != null)
                 {
-                    strs.Add(line.ToString());
+                    strs.Add(line);
                 }
                 sr.Close();
                 return strs;
@@ -817,8 +810,7 @@ namespace REStartup
             FileStream fileStream = new System.IO.FileStream(path, FileMode.Open, FileAccess.Read);
             byte[] byteArray = hashAlgorithm.ComputeHash(fileStream);
             fileStream.Close();
-            string hashID = BitConverter.ToString(byteArray);
-            return hashID;
+            return BitConverter.ToString(byteArray);
         }
         /// <summary>
         /// 获取文件创建年月日时HH
@@ -835,10 +827,7 @@ namespace REStartup
             {
                 var fileInfo = new FileInfo(path);
 
-                var creationTime = fileInfo.CreationTime;
-                var createTime = creationTime.ToString("yyyyMMddHH");
-                var creationTime1 = Convert.ToInt64(createTime);
-                return creationTime1;
+                return Convert.ToInt64(fileInfo.CreationTime.ToString("yyyyMMddHH"));
             }
         }
     }

@@ -57,14 +57,13 @@ namespace REStartup
                 string OOSBucketStr = RESocket.GetOOSBucketInfo(MacAddress);
                 JObject OOSBucketJObject = REjson.GetJsonObject(OOSBucketStr);
                 if (OOSBucketJObject == null) return null;
-                REOOSBucket rEOOSBucket = new REOOSBucket()
+                return new REOOSBucket()
                 {
                     accessKeyId = OOSBucketJObject["accessKeyId"].ToString(),
                     accessKeySecret = OOSBucketJObject["accessKeySecret"].ToString(),
                     endpoint = OOSBucketJObject["endpoint"].ToString(),
                     bucketName = OOSBucketJObject["bucketName"].ToString(),
                 };
-                return rEOOSBucket;
             }
             catch(Exception e)
             {

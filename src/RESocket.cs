@@ -86,7 +86,7 @@ namespace REStartup
                     s = s.Replace(" ", "");
                     byte[] buffer = new byte[s.Length / 2];
                     for (int i = 0; i < s.Length; i += 2)
-                        buffer[i / 2] = (byte)Convert.ToByte(s.Substring(i, 2), 16);
+                        buffer[i / 2] = Convert.ToByte(s.Substring(i, 2), 16);
                     return buffer;
                 }
                 /// <summary>
@@ -122,8 +122,7 @@ namespace REStartup
                     var encoding = new UnicodeEncoding();
                     var bytes = encoding.GetBytes(encryptStr);
                     var encryptedBytes = provider.Encrypt(bytes, false);
-                    string encryptedString = Convert.ToBase64String(encryptedBytes);
-                    return encryptedString;
+                    return Convert.ToBase64String(encryptedBytes);
                 }
                 /// <summary>
                 /// 使用RSA私钥对字符串解密函数
@@ -137,8 +136,7 @@ namespace REStartup
                     provider.FromXmlString(privateKey);
                     var toDecryptArray = Convert.FromBase64String(decryptString);
                     var decryptedBytes = provider.Decrypt(toDecryptArray, false);
-                    string decryptedString = new UnicodeEncoding().GetString(decryptedBytes);
-                    return decryptedString;
+                    return new UnicodeEncoding().GetString(decryptedBytes);
                 }
                 /// <summary>
                 /// 使用RSA公钥对字符串加密并保存至文本
@@ -226,8 +224,7 @@ namespace REStartup
             try
             {
                 int timeout = 2000;
-                string strInfo;
-                strInfo= GetHttpPostStrInfoOnePost(Url, postStrs, timeout);
+                string strInfo = GetHttpPostStrInfoOnePost(Url, postStrs, timeout);
                 for (int i = 0; i < 10; i++)
                 {
                     if (strInfo== REpublicStr.servererror)
@@ -277,8 +274,7 @@ namespace REStartup
                 }
             }
             var encryptedPostValue = RESocket.MCEAndD.AES.EncryptByAES(postValue);
-            var REEndStr = postKey + "=" + encryptedPostValue;
-            return REEndStr;
+            return postKey + "=" + encryptedPostValue;
         }
         /// <summary>
         /// 测试网络连通性
@@ -307,13 +303,11 @@ namespace REStartup
         /// <returns></returns>
         public static SocketResult GetWebServerTestNetwork(string url)
         {
-            System.Net.WebRequest webRequest;
-            webRequest = System.Net.WebRequest.Create(url);
-            System.Net.WebResponse webResponse;
-            using (webResponse = webRequest.GetResponse())
+            System.Net.WebRequest webRequest = System.Net.WebRequest.Create(url);
+            using (System.Net.WebResponse webResponse = webRequest.GetResponse())
             {
                 System.IO.StreamReader sr = new System.IO.StreamReader(webResponse.GetResponseStream(), Encoding.GetEncoding("gb2312"));
-                string testValue = sr.ReadToEnd().ToString();
+                string testValue = sr.ReadToEnd();
                 sr.Close();
                 return GetSocKetResultByWebInof(testValue);
             }
@@ -348,9 +342,7 @@ namespace REStartup
             List<string> postStrs = new List<string>();
             postStrs.Add("macid=" + macid);
             postStrs.Add("reivtversion=" + revitVersion);
-            SocketResult socketResult;
-            socketResult = GetSocKetResultByWebInof(GetHttpPostStrInfo(url, postStrs));
-            return socketResult;
+            return GetSocKetResultByWebInof(GetHttpPostStrInfo(url, postStrs));
         }
         /// <summary>
         /// 查询是否有新信息发送给用户
@@ -401,8 +393,7 @@ namespace REStartup
                 string url = RESocket.ipUsl + "/re/exregetoosbucketinfo";
                 List<string> postStrs = new List<string>();
                 postStrs.Add("macid=" + macid);
-                var value = RESocket.GetHttpPostStrInfo(url, postStrs);
-                return value;
+                return RESocket.GetHttpPostStrInfo(url, postStrs);
             }
             catch (Exception ex)
             {

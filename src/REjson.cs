@@ -22,14 +22,12 @@ namespace REStartup
             {
                 try
                 {
-                    JArray jarr = (JArray)JsonConvert.DeserializeObject(jsonArr);
-                    return jarr;
+                    return (JArray)JsonConvert.DeserializeObject(jsonArr);
                 }
                 catch
                 {
                     jsonArr = "null";
-                    JArray jarrnew = (JArray)JsonConvert.DeserializeObject(jsonArr);
-                    return jarrnew;
+                    return (JArray)JsonConvert.DeserializeObject(jsonArr);
                 }
             }
             catch (Exception e) 
@@ -49,14 +47,12 @@ namespace REStartup
             {
                 try
                 {
-                    JObject jobj = (JObject)JsonConvert.DeserializeObject(jsonObject);
-                    return jobj;
+                    return (JObject)JsonConvert.DeserializeObject(jsonObject);
                 }
                 catch
                 {
                     jsonObject = "null";
-                    JObject jsnew = (JObject)JsonConvert.DeserializeObject(jsonObject);
-                    return jsnew;
+                    return (JObject)JsonConvert.DeserializeObject(jsonObject);
                 }
             }
             catch (Exception e)
@@ -77,7 +73,7 @@ namespace REStartup
                 string str = string.Empty;
                 using (var sr = new StreamReader(stream, System.Text.Encoding.GetEncoding("UTF-8")))
                 {
-                    str = sr.ReadToEnd().ToString();
+                    str = sr.ReadToEnd();
                 }
                  return str;
             }

@@ -85,8 +85,7 @@ namespace REStartup
                 }
                 else
                 {
-                    string returnPath = "user/" + userName + "/" + userName + "_headimage" + Path.GetExtension(localPath);
-                    return returnPath;
+                    return "user/" + userName + "/" + userName + "_headimage" + Path.GetExtension(localPath);
                 }
             }
             else if (fileName == FileName.User_Authentication)
@@ -99,8 +98,7 @@ namespace REStartup
                 }
                 else
                 {
-                    string returnPath = "user/" + userName + "/" + userName + "_authentication" + Path.GetExtension(localPath);
-                    return returnPath;
+                    return "user/" + userName + "/" + userName + "_authentication" + Path.GetExtension(localPath);
                 }
             }  
             return "";
@@ -118,8 +116,7 @@ namespace REStartup
                 }
                 else
                 {
-                    string returnPath = "tools/" + toolUid + "/" + toolUid + "_toolimage" + Path.GetExtension(localPath);
-                    return returnPath;
+                    return "tools/" + toolUid + "/" + toolUid + "_toolimage" + Path.GetExtension(localPath);
                 }
             }
             else if (fileName == FileName.Tool_TipImage)
@@ -132,8 +129,7 @@ namespace REStartup
                 }
                 else
                 {
-                    string returnPath = "tools/" + toolUid + "/" + toolUid + "_tooltipimage" + Path.GetExtension(localPath);
-                    return returnPath;
+                    return "tools/" + toolUid + "/" + toolUid + "_tooltipimage" + Path.GetExtension(localPath);
                 }
             }
             else if (fileName == FileName.Tool_ZIP)
@@ -146,8 +142,7 @@ namespace REStartup
                 }
                 else
                 {
-                    string returnPath = "tools/" + toolUid + "/" + toolUid + Path.GetExtension(localPath);
-                    return returnPath;
+                    return "tools/" + toolUid + "/" + toolUid + Path.GetExtension(localPath);
                 }
             }
             else if (fileName == FileName.Tool_Buffer)
@@ -160,8 +155,7 @@ namespace REStartup
                 }
                 else
                 {
-                    string returnPath = "tools/" + toolUid + "/" + Path.GetFileName(localPath);
-                    return returnPath;
+                    return "tools/" + toolUid + "/" + Path.GetFileName(localPath);
                 }
             }
             return "";

@@ -42,7 +42,7 @@ namespace REStartup
             {
                 task.VerificationText = "已查阅，不再提示";
             }
-            TaskDialogResult result = task.Show();
+            task.Show();
             if (verificationBool)
             {
                 return task.WasVerificationChecked();

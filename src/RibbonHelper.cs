@@ -195,7 +195,7 @@ namespace REStartup
         private static void SetRibbonItemToolTip(RibbonItem item, XElement XmlItem)
         {
             Autodesk.Windows.RibbonItem target = GetRibbonItem(item);
-            if ((object)target == null) return;
+            if (target == null) return;
             Autodesk.Windows.RibbonToolTip rt = new Autodesk.Windows.RibbonToolTip();
             rt.Title = item.ItemText;
             rt.Content = item.ToolTip;
@@ -224,9 +224,7 @@ namespace REStartup
             // and Invoke throws, which the caller's catch absorbs.
             MethodInfo getRibbonItem = type.GetMethod(
             "getRibbonItem", BindingFlags.NonPublic | BindingFlags.Instance);
-            object ribbonInstance = getRibbonItem.Invoke(item, null);
-            Autodesk.Windows.RibbonItem target = ribbonInstance as Autodesk.Windows.RibbonItem;
-            return target;
+            return getRibbonItem.Invoke(item, null) as Autodesk.Windows.RibbonItem;
         }
         #endregion 提示信息
 
