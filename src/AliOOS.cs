@@ -34,7 +34,7 @@ namespace REStartup
                     using (var fs = File.Open(downloadFilename, FileMode.Create))
                     {
                         var len = 0;
-                        while ((len = requestStream.Read(buf, 0, 1024)) != 0)
+                        while ((len = requestStream.Read(buf, 0, buf.Length)) != 0)
                         {
                             fs.Write(buf, 0, len);
                         }
