@@ -79,7 +79,7 @@ namespace REStartup
             {
                 if (!trueToOos)
                 {
-                    string returnPath = _MainLocalDir + "/user/" + userName + "/" + userName + "_headimage" + Path.GetExtension(localPath); ;
+                    string returnPath = _MainLocalDir + "/user/" + userName + "/" + userName + "_headimage" + Path.GetExtension(localPath);
                     RENet.SetFilePath(returnPath);
                     return returnPath;
                 }
@@ -92,7 +92,7 @@ namespace REStartup
             {
                 if (!trueToOos)
                 {
-                    string returnPath = _MainLocalDir + "/user/" + userName + "/" + userName + "_authentication" + Path.GetExtension(localPath); ;
+                    string returnPath = _MainLocalDir + "/user/" + userName + "/" + userName + "_authentication" + Path.GetExtension(localPath);
                     RENet.SetFilePath(returnPath);
                     return returnPath;
                 }
@@ -110,7 +110,7 @@ namespace REStartup
             {
                 if (!trueToOos)
                 {
-                    string returnPath = _MainLocalDir + "/tools/" + toolUid + "/" + toolUid + "_toolimage" + Path.GetExtension(localPath); ;
+                    string returnPath = _MainLocalDir + "/tools/" + toolUid + "/" + toolUid + "_toolimage" + Path.GetExtension(localPath);
                     RENet.SetFilePath(returnPath);
                     return returnPath;
                 }
@@ -123,7 +123,7 @@ namespace REStartup
             {
                 if (!trueToOos)
                 {
-                    string returnPath = _MainLocalDir + "/tools/" + toolUid + "/" + toolUid + "_tooltipimage" + Path.GetExtension(localPath); ;
+                    string returnPath = _MainLocalDir + "/tools/" + toolUid + "/" + toolUid + "_tooltipimage" + Path.GetExtension(localPath);
                     RENet.SetFilePath(returnPath);
                     return returnPath;
                 }
@@ -136,7 +136,7 @@ namespace REStartup
             {
                 if (!trueToOos)
                 {
-                    string returnPath = _MainLocalDir + "/tools/" + toolUid + "/" + toolUid + Path.GetExtension(localPath); ;
+                    string returnPath = _MainLocalDir + "/tools/" + toolUid + "/" + toolUid + Path.GetExtension(localPath);
                     RENet.SetFilePath(returnPath);
                     return returnPath;
                 }
@@ -149,7 +149,7 @@ namespace REStartup
             {
                 if (!trueToOos)
                 {
-                    string returnPath = _MainLocalDir + "/toolBuffer/" + toolUid + "/" + Path.GetFileName(localPath); ;
+                    string returnPath = _MainLocalDir + "/toolBuffer/" + toolUid + "/" + Path.GetFileName(localPath);
                     RENet.SetFilePath(returnPath);
                     return returnPath;
                 }
